@@ -20,7 +20,7 @@ public class Level
     public readonly Player_Win goal;
     public readonly GameManager gameManager;
     public readonly Slider slider;
-    public readonly AudioMixer mixer = new AudioMixer();
+    public readonly AudioMixer mixer = new();
 
     public Level()
     {
@@ -99,7 +99,7 @@ public class Level
         var intro = new GameObject("Intro");
         intro.AddComponent<VideoPlayer>().length = 2;
         intro.AddComponent<VideoSceneChanger>();
-        // The first frame runs every Start, as loading a scene does before any input arrives.
+        // Loading a scene runs every Start before any input arrives.
         Engine.Step();
     }
 
@@ -120,7 +120,7 @@ public class Level
         return source;
     }
 
-    /// <summary>Runs one command: an input command runs one frame, wait N runs N.</summary>
+    /// <summary>Runs one command: wait N runs N frames, any other one.</summary>
     public void Run(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -155,12 +155,13 @@ public class Level
     public string Status()
     {
         var body = player.GetComponent<Rigidbody2D>();
-        var s = scientist ? scientist.transform.position : default;
         mixer.GetFloat("MusicVolume", out var dB);
-        return $"t {Time.time:0.00} | player ({body.position.x:0.00}, {body.position.y:0.00}) v ({body.linearVelocity.x:0.00}, "
-            + $"{body.linearVelocity.y:0.00}) | energy {controller.energy} | facing {controller.facingDir} | scientist "
-            + (scientist ? $"({s.x:0.00}, {s.y:0.00})" : "gone") + $" | effect {(Engine.Find("RestoreEffect(Clone)") ? "shown" : "none")}"
+        return $"t {Time.time:0.00} | player {At(body.position)} v {At(body.linearVelocity)} | energy {controller.energy}"
+            + $" | facing {controller.facingDir} | scientist {(scientist ? At(scientist.transform.position) : "gone")}"
+            + $" | effect {(Engine.Find("RestoreEffect(Clone)") ? "shown" : "none")}"
             + $" | gate {(closedGate.activeInHierarchy ? "closed" : "open")} | win UI {(winUI.activeInHierarchy ? "shown" : "hidden")}"
             + $" | music {dB:0.0} dB | scene {SceneManager.GetActiveScene().name}";
     }
+
+    static string At(Vector2 v) => $"({v.x:0.00}, {v.y:0.00})";
 }

@@ -1,20 +1,19 @@
 using UnityEngine.InputSystem;
 
 /// <summary>
-/// The project's input actions, which Unity generates from its .inputactions asset: the Player
-/// map with Move, Dash and Jump.
+/// The input actions that Unity generates from the project's .inputactions asset.
 /// </summary>
 public class InputSystem_Actions
 {
-    public PlayerActions Player { get; } = new PlayerActions();
+    public PlayerActions Player { get; } = new();
 
     /// <summary>
     /// The Player action map.
     /// </summary>
     public class PlayerActions
     {
-        public InputAction Move { get; } = new InputAction();
-        public InputAction Dash { get; } = new InputAction();
-        public InputAction Jump { get; } = new InputAction();
+        public InputAction Move { get; } = new();
+        public InputAction Dash { get; } = new();
+        public InputAction Jump { get; } = new();
     }
 }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's shared state: the input actions, the move input, the facing direction, the last
-/// dash time and the energy that kills add to and the kill zone empties.
+/// The player's state that the scripts share: input, facing, last dash time and energy.
 /// </summary>
 public class PlayerController : MonoBehaviour
 {

@@ -1,11 +1,10 @@
-// A plain stand-in for the Unity engine's objects, frame loop and coroutines, written from what
-// src/ calls; it is not Unity.
+// A plain stand-in for Unity's objects, frame loop and coroutines; it is not Unity.
 using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine;
 
-/// <summary>The base of what a scene holds; a destroyed object compares equal to null.</summary>
+/// <summary>A scene thing; destroyed, it equals null.</summary>
 public class Object
 {
     public string name;
@@ -32,7 +31,7 @@ public class Object
     public static void Destroy(Object obj, float delay = 0f) => Engine.Later(delay, () => Engine.Remove(obj));
 }
 
-/// <summary>A named scene object that holds components; its Transform comes with it.</summary>
+/// <summary>A scene object holding components.</summary>
 public class GameObject : Object
 {
     public string tag = "Untagged";
@@ -93,7 +92,7 @@ public class Behaviour : Component
     public bool enabled = true;
 }
 
-/// <summary>A script: its lifecycle messages are found by name, and it runs coroutines.</summary>
+/// <summary>A script, sent its messages by name.</summary>
 public class MonoBehaviour : Behaviour
 {
     internal bool started;
@@ -103,7 +102,7 @@ public class MonoBehaviour : Behaviour
     public void StopCoroutine(IEnumerator routine) => Engine.routines.RemoveAll(r => r.body == routine);
 }
 
-/// <summary>Position and scale; a child's position follows its parent and mirrors with its scale.</summary>
+/// <summary>A child follows its parent and mirrors with its scale.</summary>
 public class Transform : Component
 {
     Vector3 local;
@@ -127,10 +126,7 @@ public class Transform : Component
     }
 }
 
-/// <summary>
-/// The host's part: the scene's objects, frames of 0.02 s in Unity's order, coroutines, what is
-/// due later, and setting a serialized field as loading a scene does.
-/// </summary>
+/// <summary>The host's part: the scene, frames in Unity's order, serialized fields.</summary>
 public static class Engine
 {
     const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -146,7 +142,7 @@ public static class Engine
         public float due;
     }
 
-    /// <summary>Empties the scene and restarts the clock, for a new level.</summary>
+    /// <summary>Empties the scene and restarts the clock.</summary>
     public static void Reset()
     {
         objects.Clear();
@@ -156,7 +152,6 @@ public static class Engine
         Time.time = 0;
     }
 
-    /// <summary>The live object of that name, as a player would see it.</summary>
     public static GameObject Find(string name) => objects.FirstOrDefault(o => o.name == name);
 
     public static void Set(object target, string field, object value) => target.GetType().GetField(field, Members).SetValue(target, value);
@@ -198,7 +193,6 @@ public static class Engine
 
     static void ResumeWhere(Func<Routine, bool> ready) => routines.Where(ready).ToList().ForEach(Resume);
 
-    /// <summary>The enabled scripts of live, active objects, or of the one given.</summary>
     static IEnumerable<MonoBehaviour> Scripts(GameObject only = null) =>
         objects.Where(o => (only == null || o == only) && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(m => m.enabled);
 
@@ -213,7 +207,6 @@ public static class Engine
     internal static void Send(Component component, string message, params object[] arguments) =>
         component.GetType().GetMethod(message, Members)?.Invoke(component, arguments);
 
-    /// <summary>Destroys now: OnDestroy is sent, children and components go too.</summary>
     internal static void Remove(Object obj)
     {
         if (!obj)

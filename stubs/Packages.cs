@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity packages and modules that src/ uses (Input System, UI, Audio,
-// Video, SceneManagement, EventSystems), written from what src/ calls; it is not Unity.
+// A plain stand-in for the Unity packages and modules that src/ uses; it is not Unity.
 namespace UnityEngine.InputSystem
 {
     /// <summary>An input action; the host performs or cancels it.</summary>
@@ -10,7 +9,7 @@ namespace UnityEngine.InputSystem
         public void Perform(object value) => performed?.Invoke(new CallbackContext { value = value });
         public void Cancel() => canceled?.Invoke(default);
 
-        /// <summary>What a callback reads the action's value from.</summary>
+        /// <summary>A callback's value.</summary>
         public struct CallbackContext
         {
             internal object value;
@@ -22,11 +21,11 @@ namespace UnityEngine.InputSystem
     /// <summary>The gamepad, always connected here.</summary>
     public class Gamepad
     {
-        public static Gamepad current { get; } = new Gamepad();
-        public ButtonControl buttonEast { get; } = new ButtonControl();
+        public static Gamepad current { get; } = new();
+        public ButtonControl buttonEast { get; } = new();
     }
 
-    /// <summary>A button; the host presses it for the next frame.</summary>
+    /// <summary>A button the host presses for one frame.</summary>
     public class ButtonControl
     {
         int pressedFrame = -1;
@@ -38,12 +37,12 @@ namespace UnityEngine.InputSystem
 
 namespace UnityEngine.UI
 {
-    /// <summary>A slider from 0 to 1; a changed value calls the listeners.</summary>
+    /// <summary>A 0-1 slider; a change calls the listeners.</summary>
     public class Slider : Behaviour
     {
         float current;
 
-        public SliderEvent onValueChanged { get; } = new SliderEvent();
+        public SliderEvent onValueChanged { get; } = new();
 
         public float value
         {
@@ -89,10 +88,7 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine.Video
 {
-    /// <summary>
-    /// Plays a clip of the length the host sets; playing time advances each frame, and the end
-    /// raises loopPointReached. A MonoBehaviour here so that the frame runs its Update.
-    /// </summary>
+    /// <summary>Plays a clip of a set length; a MonoBehaviour so that frames run it.</summary>
     public class VideoPlayer : MonoBehaviour
     {
         public double length, time;
@@ -121,7 +117,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
-    /// <summary>Loading a scene prints it and makes it the active one.</summary>
+    /// <summary>Loading prints the scene and activates it.</summary>
     public static class SceneManager
     {
         static Scene active;

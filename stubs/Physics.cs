@@ -1,10 +1,7 @@
-// A plain stand-in for the Unity engine's 2D physics, written from what src/ calls; it is not
-// Unity. Every collider is an axis-aligned box.
+// A plain stand-in for Unity's 2D physics, where every collider is a box; it is not Unity.
 namespace UnityEngine;
 
-/// <summary>
-/// A box of size centred on its transform; a trigger reports overlaps instead of blocking.
-/// </summary>
+/// <summary>A box centred on its transform; a trigger reports overlaps.</summary>
 public class Collider2D : Behaviour
 {
     public Vector2 size = new Vector2(1, 1);
@@ -16,7 +13,7 @@ public class CapsuleCollider2D : Collider2D
 {
 }
 
-/// <summary>A body that gravity pulls and that moves by its velocity.</summary>
+/// <summary>A body moved by gravity and velocity.</summary>
 public class Rigidbody2D : Component
 {
     public Vector2 linearVelocity;
@@ -47,7 +44,7 @@ public class Rigidbody2D : Component
     }
 }
 
-/// <summary>The physics step and the queries scripts make.</summary>
+/// <summary>The physics step and queries.</summary>
 public static class Physics2D
 {
     internal static HashSet<(Collider2D, Collider2D)> touching = new();
@@ -61,10 +58,7 @@ public static class Physics2D
         Math.Abs(a.transform.position.x - b.transform.position.x) * 2 < a.size.x + b.size.x &&
         Math.Abs(a.transform.position.y - b.transform.position.y) * 2 < a.size.y + b.size.y;
 
-    /// <summary>
-    /// Moves each simulated body, lifts or drops its solid colliders out of static solids, then
-    /// sends trigger enter and exit messages to both sides.
-    /// </summary>
+    /// <summary>Moves bodies, pushes them out of static solids up or down, then reports triggers.</summary>
     internal static void Step()
     {
         var all = Colliders();
@@ -103,7 +97,6 @@ public static class Physics2D
             return dx * dx + dy * dy <= radius * radius;
         });
 
-    /// <summary>The nearest box that the ray enters within distance.</summary>
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
         var hit = new RaycastHit2D();

@@ -1,6 +1,4 @@
-// A plain stand-in for the Unity engine's value types, clock, small helpers, animator, audio and
-// saved preferences, written from what src/ calls; it is not Unity. Nothing can be heard here, so a
-// sound that starts prints.
+// A plain stand-in for Unity's values, clock, animator, audio and preferences; it is not Unity.
 using System.Globalization;
 
 namespace UnityEngine;
@@ -21,11 +19,7 @@ public struct Vector2
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-    {
-        t = Mathf.Clamp(t, 0, 1);
-        return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-    }
+    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + new Vector2(b.x - a.x, b.y - a.y) * Mathf.Clamp(t, 0, 1);
 }
 
 /// <summary>A 3D vector.</summary>
@@ -42,7 +36,7 @@ public struct Vector3
     public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
 }
 
-/// <summary>A rotation; it keeps its angles, and nothing rotates here.</summary>
+/// <summary>A rotation; nothing rotates here.</summary>
 public struct Quaternion
 {
     public Vector3 eulerAngles;
@@ -68,7 +62,7 @@ public struct Color
     public static Color blue => new Color { b = 1 };
 }
 
-/// <summary>The game clock, advanced by Engine.Step.</summary>
+/// <summary>The clock that Engine.Step advances.</summary>
 public static class Time
 {
     public static float time { get; internal set; }
@@ -76,7 +70,7 @@ public static class Time
     public static int frameCount { get; internal set; }
 }
 
-/// <summary>Makes a coroutine wait for a time.</summary>
+/// <summary>Waits for a time.</summary>
 public class WaitForSeconds
 {
     internal readonly float seconds;
@@ -84,12 +78,12 @@ public class WaitForSeconds
     public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
-/// <summary>Makes a coroutine wait for the next physics step.</summary>
+/// <summary>Waits for the next physics step.</summary>
 public class WaitForFixedUpdate
 {
 }
 
-/// <summary>Marks a field that a scene sets.</summary>
+/// <summary>A field a scene sets.</summary>
 public class SerializeField : Attribute
 {
 }
@@ -108,7 +102,7 @@ public static class Debug
     public static void Log(object message) => Console.WriteLine(message);
 }
 
-/// <summary>The editor's drawing, which draws nothing here.</summary>
+/// <summary>Editor drawing; draws nothing.</summary>
 public static class Gizmos
 {
     public static Color color;
@@ -122,8 +116,7 @@ public static class Gizmos
     }
 }
 
-
-/// <summary>Keeps the animation parameters that scripts set; a set trigger reads true.</summary>
+/// <summary>Animation parameters; a set trigger reads true.</summary>
 public class Animator : Behaviour
 {
     readonly Dictionary<string, bool> parameters = new();
@@ -133,7 +126,7 @@ public class Animator : Behaviour
     public bool GetBool(string name) => parameters.GetValueOrDefault(name);
 }
 
-/// <summary>Draws the object; nothing is drawn here.</summary>
+/// <summary>Draws nothing here.</summary>
 public class SpriteRenderer : Component
 {
 }
@@ -143,7 +136,7 @@ public class AudioClip : Object
 {
 }
 
-/// <summary>Plays a clip: starting prints its name, and a playing loop prints volume changes.</summary>
+/// <summary>Prints a clip that starts, and a playing loop's volume changes.</summary>
 public class AudioSource : Behaviour
 {
     public AudioClip clip;
@@ -176,7 +169,7 @@ public class AudioSource : Behaviour
     public void PlayDelayed(float delay) => Engine.Later(delay, Play);
 }
 
-/// <summary>Saved settings, kept in a text file in the working folder.</summary>
+/// <summary>Settings saved in a file in the working folder.</summary>
 public static class PlayerPrefs
 {
     const string FileName = "PlayerPrefs.txt";

@@ -4,16 +4,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The stand-in engine is one static scene, so tests run one at a time.
+// The stand-in's scene is static, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Builds the example's level and plays it through the example's own commands, listening to the
-/// sound lines it prints.
-/// </summary>
+/// <summary>Plays the example's level by its commands, hearing its sound lines.</summary>
 public abstract class LevelTest
 {
-    readonly StringWriter output = new StringWriter();
+    readonly StringWriter output = new();
     protected Level level;
 
     protected LevelTest()
@@ -22,15 +19,8 @@ public abstract class LevelTest
         level = new Level();
     }
 
-    protected void Run(params string[] commands)
-    {
-        foreach (var command in commands)
-        {
-            level.Run(command);
-        }
-    }
+    protected void Run(params string[] commands) => Array.ForEach(commands, level.Run);
 
-    /// <summary>Runs frames until the condition holds, at most twenty seconds' worth.</summary>
     protected void RunUntil(Func<bool> condition)
     {
         for (int i = 0; i < 1000 && !condition(); i++)
