@@ -80,13 +80,18 @@ public static class Physics2D
 
         var now = all.SelectMany((a, i) => all.Skip(i + 1)
             .Where(b => (a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a, b)).Select(b => (a, b))).ToHashSet();
-        foreach (var (a, b, message) in now.Except(touching).Select(p => (p.Item1, p.Item2, "OnTriggerEnter2D"))
-            .Concat(touching.Except(now).Select(p => (p.Item1, p.Item2, "OnTriggerExit2D"))).ToList())
+        Tell(now.Except(touching), "OnTriggerEnter2D");
+        Tell(touching.Except(now), "OnTriggerExit2D");
+        touching = now;
+    }
+
+    static void Tell(IEnumerable<(Collider2D a, Collider2D b)> pairs, string message)
+    {
+        foreach (var (a, b) in pairs.ToList())
         {
             Engine.Each(message, a.gameObject, b);
             Engine.Each(message, b.gameObject, a);
         }
-        touching = now;
     }
 
     public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) =>
