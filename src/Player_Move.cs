@@ -60,7 +60,7 @@ public class Player_Move : MonoBehaviour
         InitializeRunningSound();
         // Seeding wasGrounded keeps a ground start from counting as a landing, which would play
         // the land sound on the first frame.
-        wasGrounded = (bool)Physics2D.OverlapCircle(groundCheck.position, groundCheckRadius, groundLayer);
+        wasGrounded = Physics2D.OverlapCircle(groundCheck.position, groundCheckRadius, groundLayer);
         var playerActions = pc.inputSystem.Player;
         playerActions.Move.performed += OnMovePerformed;
         playerActions.Move.canceled += OnMoveCanceled;
@@ -90,7 +90,7 @@ public class Player_Move : MonoBehaviour
         // Ground state is frozen during a dash, so any landing reset waits until the dash ends.
         if (!isDodging)
         {
-            isGrounded = (bool)Physics2D.OverlapCircle(groundCheck.position, groundCheckRadius, groundLayer);
+            isGrounded = Physics2D.OverlapCircle(groundCheck.position, groundCheckRadius, groundLayer);
 
             // Only the air-to-ground transition resets jumps, the air dash and turning, and plays
             // the land sound.
