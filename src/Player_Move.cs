@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using UnityEngine.InputSystem;
 
 /// <summary>
 /// Drives running, a two-jump limit, short hops on jump release and a timed dash; input arrives
@@ -139,7 +140,7 @@ public class Player_Move : MonoBehaviour
 
     }
 
-    void OnJumpPerformed(UnityEngine.InputSystem.InputAction.CallbackContext ctx)
+    void OnJumpPerformed(InputAction.CallbackContext ctx)
     {
         if (isDodging)
         {
@@ -154,7 +155,7 @@ public class Player_Move : MonoBehaviour
         }
     }
 
-    void OnJumpCanceled(UnityEngine.InputSystem.InputAction.CallbackContext ctx)
+    void OnJumpCanceled(InputAction.CallbackContext ctx)
     {
         // Letting go while rising halves upward speed, so a jump of 20 drops to 10 for a shorter
         // hop.
@@ -164,17 +165,17 @@ public class Player_Move : MonoBehaviour
         }
     }
 
-    void OnMovePerformed(UnityEngine.InputSystem.InputAction.CallbackContext ctx)
+    void OnMovePerformed(InputAction.CallbackContext ctx)
     {
         pc.moveInput = ctx.ReadValue<Vector2>();
     }
 
-    void OnMoveCanceled(UnityEngine.InputSystem.InputAction.CallbackContext ctx)
+    void OnMoveCanceled(InputAction.CallbackContext ctx)
     {
         pc.moveInput = Vector2.zero;
     }
 
-    void OnDodgePerformed(UnityEngine.InputSystem.InputAction.CallbackContext ctx)
+    void OnDodgePerformed(InputAction.CallbackContext ctx)
     {
 
         // There is a 0.5 s cooldown from the start of the last dash, kept in pc.lastDodgeTime.
