@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The menu jobs: J9, J10 and J11.</summary>
+/// <summary>The menu's jobs: the select sound, the intro video and the music volume.</summary>
 public class MenuTests : LevelTest
 {
     float Music => level.mixer.GetFloat("MusicVolume", out var dB) ? dB : float.NaN;

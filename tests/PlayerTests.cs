@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The player's jobs: J1, J2, J3 and J5's player half.</summary>
+/// <summary>The player's jobs: running, jumping, dashing and the kill zone's player half.</summary>
 public class PlayerTests : LevelTest
 {
     [Fact]

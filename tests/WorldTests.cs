@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level's jobs: J4, J5's enemy half, J6, J7 and J8.</summary>
+/// <summary>The level's jobs: the goal, the kill zone's enemy half, the scientist, the switch and the sword.</summary>
 public class WorldTests : LevelTest
 {
     Animator Scientist => level.scientist.GetComponent<Animator>();
